@@ -24,6 +24,68 @@ public partial class RMScript : RandomMap
         return trigID;
     }
 
+    // Add DPS bonuses vs buildings, infantry, archers and cavalry, to melee (hand) attacks by default
+    public int UtilsCT_ModifyUnitDPS(int nPlayerID, List<string> UnitList, float nVsBuilding, float nVsInfantry, float nVsArcher, float nVsCavalry)
+    {
+        return UtilsCT_ModifyUnitDPS(nPlayerID, UnitList, nVsBuilding, nVsInfantry, nVsArcher, nVsCavalry, true);
+    }
+
+    public int UtilsCT_ModifyUnitDPS(int nPlayerID, List<string> UnitList, float nVsBuilding, float nVsInfantry, float nVsArcher, float nVsCavalry, bool bIsMelee)
+    {
+        int trigID = CreateTrigger("UtilsCT_UNITDPS_" + m_CurrentCTTriggerIndex, true, true);
+        foreach (string unit in UnitList)
+        {
+            TriggerEffect_ModifyProtounit(nPlayerID, unit, bIsMelee ? ModifyProtoUnitFields.HandBonusVsBuilding : ModifyProtoUnitFields.RangedBonusVsBuilding, nVsBuilding);
+            TriggerEffect_ModifyProtounit(nPlayerID, unit, bIsMelee ? ModifyProtoUnitFields.HandBonusVsAbstractInfantry : ModifyProtoUnitFields.RangedBonusVsAbstractInfantry, nVsInfantry);
+            TriggerEffect_ModifyProtounit(nPlayerID, unit, bIsMelee ? ModifyProtoUnitFields.HandBonusVsAbstractArcher : ModifyProtoUnitFields.RangedBonusVsAbstractArcher, nVsArcher);
+            TriggerEffect_ModifyProtounit(nPlayerID, unit, bIsMelee ? ModifyProtoUnitFields.HandBonusVsAbstractCavalry : ModifyProtoUnitFields.RangedBonusVsAbstractCavalry, nVsCavalry);
+        }
+        m_CurrentCTTriggerIndex++;
+        return trigID;
+    }
+
+    public int UtilsCT_ModifyUnitMeleeDPS(int nPlayerID, string strUnitType, float nVsBuilding, float nVsInfantry, float nVsArcher, float nVsCavalry)
+    {
+        return UtilsCT_ModifyUnitDPS(nPlayerID, new List<string>() { strUnitType }, nVsBuilding, nVsInfantry, nVsArcher, nVsCavalry, true);
+    }
+
+    public int UtilsCT_ModifyUnitRangedDPS(int nPlayerID, string strUnitType, float nVsBuilding, float nVsInfantry, float nVsArcher, float nVsCavalry)
+    {
+        return UtilsCT_ModifyUnitDPS(nPlayerID, new List<string>() { strUnitType }, nVsBuilding, nVsInfantry, nVsArcher, nVsCavalry, false);
+    }
+
+    public int UtilsCT_ModifyUnitHealth(int nPlayerID, string strUnitType, float nHP)
+    {
+        return UtilsCT_ModifyUnitHealth(nPlayerID, strUnitType, nHP, 0f);
+    }
+
+    public int UtilsCT_ModifyUnitHealth(int nPlayerID, string strUnitType, float nHP, float nDelay)
+    {
+        return UtilsCT_ModifyUnitHealth(nPlayerID, new List<string>() { strUnitType }, nHP, nDelay);
+    }
+
+    // Add nHP hitpoints to the given units, after nDelay seconds or at once
+    public int UtilsCT_ModifyUnitHealth(int nPlayerID, List<string> UnitList, float nHP, float nDelay)
+    {
+        int trigID = CreateTrigger("UtilsCT_UNITHEALTH_" + m_CurrentCTTriggerIndex);
+        SwitchToTrigger(trigID);
+        SetTriggerActive(true);
+        if (nDelay > 0)
+        {
+            TriggerCondition_Timer(nDelay);
+        }
+        else
+        {
+            SetTriggerRunImmediately(true);
+        }
+        foreach (string unit in UnitList)
+        {
+            TriggerEffect_ModifyProtounit(nPlayerID, unit, ModifyProtoUnitFields.Hitpoints, nHP);
+        }
+        m_CurrentCTTriggerIndex++;
+        return trigID;
+    }
+
     public int UtilsCT_ModifyUnitBuildTime(int nPlayerID, string strUnitType, float nAdjustment)
     {
         List<string> lUnitTypes = new List<string>();
@@ -164,6 +226,12 @@ public partial class RMScript : RandomMap
         }
     }
 
+    //Good for buffing melee units according to pop cap
+    public void UtilsCT_SetDPSPopCheckToggle(float nDPS, List<string> UnitList, int nModPlayerID, int nChechPlayerID, int nCheckCount)
+    {
+        UtilsCT_SetDPSPopCheckToggle(nDPS, UnitList, nModPlayerID, nChechPlayerID, nCheckCount, true);
+    }
+
     //Good for buffing units according to pop cap
     public void UtilsCT_SetDPSPopCheckToggle(float nDPS, List<string> UnitList, int nModPlayerID, int nChechPlayerID, int nCheckCount, bool bIsMelee)
     {
@@ -216,8 +284,8 @@ public partial class RMScript : RandomMap
 
     public void UtilsCT_StartDayNightCycle(int nStartingTOD, float nHoldStart, float nHoldDay, float nHoldNight)
     {
-        // This checks m_TODStarted, and the trigger names below are fixed, so the cycle is meant
-        // to be built once per map.
+        // The trigger names below are fixed, so the cycle is built once per map: m_TODStarted is
+        // set once it is built.
         if (m_TODStarted == false)
         {
             // invalid starting TOD, set it the random
@@ -309,6 +377,7 @@ public partial class RMScript : RandomMap
                     break;
             }
             SetLightingSet(strStartLight);
+            m_TODStarted = true;
         }
     }
 
@@ -655,6 +724,260 @@ public partial class RMScript : RandomMap
             return ccArmyReliableMove;
         }
         return armyID;
+    }
+
+    // The civs of the civ tables, by their index in m_CivNameArray and m_CivPrefixArray
+    public enum CivID
+    {
+        Greek,
+        Egyptian,
+        Minoan,
+    }
+
+    // Tech ids of the standard walls and towers
+    public static class StandardWallTechsAndBuildings
+    {
+        public enum Projects
+        {
+            TechWALAge1 = 3001,
+            TechWALAge2 = 3002,
+            TechWALAge3 = 3003,
+            TechWALAge4 = 3004,
+            TechWALAge5 = 3005,
+            TechTOWAge1 = 3011,
+            TechTOWAge2 = 3012,
+            TechTOWAge3 = 3013,
+        }
+    }
+
+    // Tech ids of the Minoan walls, which take over from age 3
+    public static class MinoanWallTechsAndBuildings
+    {
+        public enum Projects
+        {
+            TechWALAge3Minoan = 3103,
+            TechWALAge4Minoan = 3104,
+            TechWALAge5Minoan = 3105,
+        }
+    }
+
+    // Tech ids of the age 4 towers
+    public static class TowerTechsAndBuildings
+    {
+        public enum Projects
+        {
+            TechTOWAge4Crete = 3114,
+        }
+    }
+
+    //Fill the civ tables, once: units, factories, wall and tower techs and age techs for each civ of CivID
+    private void UtilsGT_PreInit()
+    {
+        if (_gtPreInitComplete)
+            return;
+        _gtPreInitComplete = true;
+
+        m_CivNameArray = new string[] { "Greek", "Egyptian", "Minoan" };
+        m_CivPrefixArray = new string[] { "Gr", "Eg", "Mi" };
+        m_MILITARY_UNITS = new List<UnitTechInfo>[m_CivNameArray.Length];
+        m_MILITARY_FACTORIES = new List<FactoryTechInfo>[m_CivNameArray.Length];
+        m_MISC_TECH = new List<MiscTechInfo>[m_CivNameArray.Length];
+        m_MILESTONE_TECH = new List<MilestoneTechInfo>[m_CivNameArray.Length];
+        dTechList = new Dictionary<string, int>();
+
+        int[] towerTechs = new int[] { (int)StandardWallTechsAndBuildings.Projects.TechTOWAge1, (int)StandardWallTechsAndBuildings.Projects.TechTOWAge2,
+                                       (int)StandardWallTechsAndBuildings.Projects.TechTOWAge3, (int)TowerTechsAndBuildings.Projects.TechTOWAge4Crete };
+        for (int civ = 0; civ < m_CivNameArray.Length; civ++)
+        {
+            string prefix = m_CivPrefixArray[civ];
+            m_MILITARY_UNITS[civ] = new List<UnitTechInfo>();
+            m_MILITARY_UNITS[civ].Add(new UnitTechInfo(prefix + "_Inf_Spearman", 11, 1, FactorySubType.INF01, false, UnitClassType.Infantry, UnitRoleType.Basic, UnitAttackInfo.Melee));
+            m_MILITARY_UNITS[civ].Add(new UnitTechInfo(prefix + "_Arc_Archer", 11, 1, FactorySubType.ARC01, false, UnitClassType.Archery, UnitRoleType.Ranged, UnitAttackInfo.Ranged));
+            m_MILITARY_UNITS[civ].Add(new UnitTechInfo(prefix + "_Cav_Skirmisher", 11, 2, FactorySubType.CAV01, false, UnitClassType.Cavalry, UnitRoleType.AntiArchery, UnitAttackInfo.Both));
+            m_MILITARY_UNITS[civ].Add(new UnitTechInfo(prefix + "_Nav_AdvisorFlagship", 11, 2, FactorySubType.NAV01, true, UnitClassType.Ship, UnitRoleType.Basic, UnitAttackInfo.Ranged));
+            m_MILITARY_UNITS[civ].Add(new UnitTechInfo(prefix + "_Nav_Warship", 11, 1, FactorySubType.NAV01, false, UnitClassType.Ship, UnitRoleType.Basic, UnitAttackInfo.Ranged));
+            m_MILITARY_UNITS[civ].Add(new UnitTechInfo(prefix + "_Nav_FireShip", 11, 2, FactorySubType.NAV01, false, UnitClassType.Ship, UnitRoleType.AntiShip, UnitAttackInfo.Melee));
+
+            m_MILITARY_FACTORIES[civ] = new List<FactoryTechInfo>();
+            m_MILITARY_FACTORIES[civ].Add(new FactoryTechInfo(prefix + "_Bldg_Barracks", 1, FactorySubType.INF01, FactorySubType.INF01));
+            m_MILITARY_FACTORIES[civ].Add(new FactoryTechInfo(prefix + "_Bldg_Fortress", 3, FactorySubType.FORT, FactorySubType.INF02));
+
+            // Minoan walls use their own techs from age 3
+            int[] wallTechs = new int[] { (int)StandardWallTechsAndBuildings.Projects.TechWALAge1, (int)StandardWallTechsAndBuildings.Projects.TechWALAge2,
+                                          (int)StandardWallTechsAndBuildings.Projects.TechWALAge3, (int)StandardWallTechsAndBuildings.Projects.TechWALAge4 };
+            if (civ == (int)CivID.Minoan)
+            {
+                wallTechs[2] = (int)MinoanWallTechsAndBuildings.Projects.TechWALAge3Minoan;
+                wallTechs[3] = (int)MinoanWallTechsAndBuildings.Projects.TechWALAge4Minoan;
+            }
+            m_MISC_TECH[civ] = new List<MiscTechInfo>();
+            m_MILESTONE_TECH[civ] = new List<MilestoneTechInfo>();
+            for (int age = 1; age <= 4; age++)
+            {
+                m_MISC_TECH[civ].Add(new MiscTechInfo(prefix + "_Bldg_Wall", wallTechs[age - 1], age, MiscTechType.TechWAL, false));
+                m_MISC_TECH[civ].Add(new MiscTechInfo(prefix + "_Bldg_Tower", towerTechs[age - 1], age, MiscTechType.TechTOW, false));
+                // The age techs start at age 2
+                if (age >= 2)
+                {
+                    MilestoneTechInfo ageTech = new MilestoneTechInfo(prefix + "_Age" + age, 4000 + 100 * civ + age);
+                    m_MILESTONE_TECH[civ].Add(ageTech);
+                    dTechList[ageTech.MilestoneTech] = ageTech.TechID;
+                }
+            }
+        }
+
+        foreach (Type projects in new Type[] { typeof(StandardWallTechsAndBuildings.Projects), typeof(MinoanWallTechsAndBuildings.Projects), typeof(TowerTechsAndBuildings.Projects) })
+        {
+            foreach (object tech in Enum.GetValues(projects))
+                dTechList[tech.ToString()] = Convert.ToInt32(tech);
+        }
+
+        // The techs that the comments of m_TechData_Start name, in its order
+        string[] startTechNames = new string[] { "ClassicalAge", "HoplitePhalanxs", "Rage", "WildBoarFerocity", "LowlandCavalrySpearsAge1",
+                                                 "DartLaunchersAge1", "SiegeUnitsDevastatingCannonsAge1", "MerchantingAge1" };
+        for (int i = 0; i < startTechNames.Length; i++)
+            dTechList[startTechNames[i]] = m_TechData_Start[i];
+    }
+
+    //Index of the player's civ in the civ tables; a civ they lack falls back to 0, as in Core_GetCivPrefix
+    private int UtilsCH_GetCivIndex(int playerID)
+    {
+        int civIndex = Array.LastIndexOf<string>(m_CivNameArray, GetPlayerCivName(playerID));
+        return (civIndex < 0) ? 0 : civIndex;
+    }
+
+    public bool UtilsCH_IsCivMatching(int playerID, int civID)
+    {
+        return UtilsCH_GetCivIndex(playerID) == civID;
+    }
+
+    //A new list of the player's civ units with that attack; a unit with both attacks counts for melee and for ranged
+    public List<string> UtilsCH_GetMilitaryByAttackType(int playerID, UnitAttackInfo attackType)
+    {
+        List<string> unitList = new List<string>();
+        foreach (UnitTechInfo unit in m_MILITARY_UNITS[UtilsCH_GetCivIndex(playerID)])
+        {
+            if (unit.Attack == attackType || (unit.Attack == UnitAttackInfo.Both && attackType != UnitAttackInfo.None))
+                unitList.Add(unit.UnitType);
+        }
+        return unitList;
+    }
+
+    //The player's civ first unit of that class and role, or null
+    public string UtilsCH_GetCivUnitByClassAndRole(int playerID, UnitClassType unitClass, UnitRoleType unitRole, bool bSkipAdvisors)
+    {
+        foreach (UnitTechInfo unit in m_MILITARY_UNITS[UtilsCH_GetCivIndex(playerID)])
+        {
+            if (unit.UnitClass == unitClass && unit.UnitRole == unitRole && !(bSkipAdvisors && unit.IsAdvisor))
+                return unit.UnitType;
+        }
+        Info("UtilsCH_GetCivUnitByClassAndRole: No unit of class [" + unitClass + "] and role [" + unitRole + "] for player " + playerID);
+        return null;
+    }
+
+    public string UtilsCH_GetFortress(int playerID)
+    {
+        foreach (FactoryTechInfo factory in m_MILITARY_FACTORIES[UtilsCH_GetCivIndex(playerID)])
+        {
+            if (factory.SubType == FactorySubType.FORT)
+                return factory.FactoryType;
+        }
+        return null;
+    }
+
+    public string UtilsCH_GetGuardtower(int playerID)
+    {
+        foreach (MiscTechInfo tech in m_MISC_TECH[UtilsCH_GetCivIndex(playerID)])
+        {
+            if (tech.TechType == MiscTechType.TechTOW)
+                return tech.BuildingType;
+        }
+        return null;
+    }
+
+    //The tech of that type and age, or -1
+    public int UtilsCH_GetMiscTechByTypeAndAge(int playerID, MiscTechType techType, int age)
+    {
+        foreach (MiscTechInfo tech in m_MISC_TECH[UtilsCH_GetCivIndex(playerID)])
+        {
+            if (tech.TechType == techType && tech.MinAge == age)
+                return tech.TechID;
+        }
+        return -1;
+    }
+
+    //The age tech of that age, or -1; the list starts at age 2
+    public int UtilsCH_GetAgeTechID(int playerID, int age)
+    {
+        List<MilestoneTechInfo> ageTechs = m_MILESTONE_TECH[UtilsCH_GetCivIndex(playerID)];
+        return (age >= 2 && age - 2 < ageTechs.Count) ? ageTechs[age - 2].TechID : -1;
+    }
+
+    //Set the player's techs to the given levels, and those above them back to obtainable
+    public int UtilsCH_UpgradeTech(int playerID, TechLevelSet techLevels, float nDelay)
+    {
+        return UtilsCH_UpgradeTech(playerID, techLevels, nDelay, false);
+    }
+
+    //With bAtLeast, techs above the given levels are left as they are
+    public int UtilsCH_UpgradeTech(int playerID, TechLevelSet techLevels, float nDelay, bool bAtLeast)
+    {
+        int trigID = CreateTrigger("UtilsCH_UPGRADETECH_" + m_CurrentCHTriggerIndex);
+        SwitchToTrigger(trigID);
+        SetTriggerActive(true);
+        if (nDelay > 0)
+        {
+            TriggerCondition_Timer(nDelay);
+        }
+        else
+        {
+            SetTriggerRunImmediately(true);
+        }
+        // In the order of MiscTechType
+        int[] trackLevels = new int[] { techLevels.TOW_TechLevel, techLevels.WAL_TechLevel, techLevels.ECO_TechLevel, techLevels.ARM_TechLevel,
+                                        techLevels.HAL_TechLevel, techLevels.INF_TechLevel, techLevels.ARC_TechLevel, techLevels.CAV_TechLevel,
+                                        techLevels.NAV_TechLevel, techLevels.SIE_TechLevel, techLevels.SPC_TechLevel };
+        foreach (MiscTechInfo tech in m_MISC_TECH[UtilsCH_GetCivIndex(playerID)])
+        {
+            if (tech.MinAge <= trackLevels[(int)tech.TechType])
+                TriggerEffect_SetTechStatus(playerID, tech.TechID, m_TechStatusActive);
+            else if (!bAtLeast)
+                TriggerEffect_SetTechStatus(playerID, tech.TechID, m_TechStatusObtainable);
+        }
+        for (int age = 2; age <= techLevels.PlayerAge; age++)
+        {
+            int ageTechID = UtilsCH_GetAgeTechID(playerID, age);
+            if (ageTechID != -1)
+                TriggerEffect_SetTechStatus(playerID, ageTechID, m_TechStatusActive);
+        }
+        m_CurrentCHTriggerIndex++;
+        return trigID;
+    }
+
+    //Market manager for the AI players of a team: every nInterval seconds, a resource above nSellAbove
+    //is traded (nSellDelta of it) for one below nBuyBelow (nBuyDelta of it)
+    public void UtilsEC_AddMarketManager(int nTeam, int nSellAbove, int nBuyBelow, int nSellDelta, int nBuyDelta, float nInterval)
+    {
+        string[] resources = new string[] { "gold", "wood", "food" };
+        for (int playerID = 1; playerID < cNumberPlayers; playerID++)
+        {
+            if (GetPlayerTeam(playerID) != nTeam || IsPlayerHuman(playerID))
+                continue;
+            foreach (string sell in resources)
+            {
+                foreach (string buy in resources)
+                {
+                    if (sell == buy)
+                        continue;
+                    CreateTrigger("UtilsEC_MARKET_P" + playerID + "_" + sell + "_" + buy, true, false, true);
+                    TriggerCondition_Timer(nInterval);
+                    TriggerCondition_PlayerResource(playerID, sell, ">", nSellAbove);
+                    TriggerCondition_PlayerResource(playerID, buy, "<", nBuyBelow);
+                    TriggerEffect_GrantResources(playerID, sell, nSellDelta);
+                    TriggerEffect_GrantResources(playerID, buy, nBuyDelta);
+                }
+            }
+        }
     }
 
     //Used to get a Civ prefix

@@ -109,6 +109,104 @@ public partial class RMScript : RandomMap
         UtilsCT_createReliablePatrol("southwestPatrolSquad", patrolOwnerID, new List<int>(){southWestPatrolShips.mID}, patrolPath, true);
     }
 
+    // The terrain that GetTerrain picked, for the map-building helpers
+    string baseMix;
+    string forestType;
+    string huntableType;
+    string predatorType;
+
+    // Pick the terrain of a region; the list of regions is filled on first use
+    void GetTerrain(string regionName)
+    {
+        if (!isTerrainPickerInitalized)
+        {
+            terrainList.Add("Greek Inland", new TerrainData
+            {
+                BaseMix = "Greek Inland Grass",
+                ForestType = "Greek Inland Oak Forest",
+                ForestTerrainTexture = "Greek\\forestfloor21_df",
+                Standard01TreeType = "TreeGreekOak",
+                StragglerTreeType = "TreeGreekPine",
+                HuntableType = "deer",
+                PredatorType = "wolf",
+                RegionType = TerrainPickerRegionType.Greek,
+            });
+            isTerrainPickerInitalized = true;
+        }
+
+        region = null;
+        foreach (string name in terrainList.Keys)
+        {
+            if (NoCaseCompare(name, regionName))
+                region = name;
+        }
+        if (region == null)
+        {
+            Info("GetTerrain: No terrain for region [" + regionName + "], taking the first one");
+            region = new List<string>(terrainList.Keys)[0];
+        }
+
+        selectedData = terrainList[region];
+        baseMix = selectedData.BaseMix;
+        forestType = selectedData.ForestType;
+        huntableType = selectedData.HuntableType;
+        predatorType = selectedData.PredatorType;
+    }
+
+    void makeNuggetsLegendary()
+    {
+        areNuggetsLegendary = true;
+    }
+
+    // Nugget guardians grow with the human players' level, one tier every _gtLevelsPerTier levels.
+    // Legendary nuggets get the top tier at once instead.
+    void UtilsGT_Init()
+    {
+        if (_gtInitComplete)
+            return;
+        _gtInitComplete = true;
+
+        if (areNuggetsLegendary)
+        {
+            CreateTrigger("GT_NuggetTier" + _gtCurrentTrackingIndex++, true, true);
+            UtilsGT_AddNuggetTierEffects(_gtNuggetHp.Length - 1);
+            return;
+        }
+
+        for (int tier = 0; tier < _gtNuggetHp.Length; tier++)
+        {
+            int level = _gtStartingPlayerLevel + tier * _gtLevelsPerTier;
+            if (level > _gtMaxPlayerLevel)
+                break;
+            CreateTrigger("GT_NuggetTier" + _gtCurrentTrackingIndex++, true, false);
+            for (int checkPlayer = 1; checkPlayer < cNumberPlayers; checkPlayer++)
+            {
+                if (IsPlayerHuman(checkPlayer)) // Only check human players
+                    TriggerCondition_PlayerLevel(checkPlayer, ">=", level);
+            }
+            UtilsGT_AddNuggetTierEffects(tier);
+        }
+    }
+
+    // Adds a tier's effects to the current trigger: the tier number, and the tier's hitpoints and
+    // melee and ranged DPS for each guardian
+    void UtilsGT_AddNuggetTierEffects(int tier)
+    {
+        TriggerEffect_QuestVarSet(_gtPlayerTier, tier + 1);
+        foreach (string guardian in _gtNuggetGuardians)
+        {
+            TriggerEffect_ModifyProtounit(0, guardian, ModifyProtoUnitFields.Hitpoints, _gtNuggetHp[tier]);
+            TriggerEffect_ModifyProtounit(0, guardian, ModifyProtoUnitFields.HandBonusVsBuilding, _gtNuggetMeleeDps[tier]);
+            TriggerEffect_ModifyProtounit(0, guardian, ModifyProtoUnitFields.HandBonusVsAbstractInfantry, _gtNuggetMeleeDps[tier]);
+            TriggerEffect_ModifyProtounit(0, guardian, ModifyProtoUnitFields.HandBonusVsAbstractArcher, _gtNuggetMeleeDps[tier]);
+            TriggerEffect_ModifyProtounit(0, guardian, ModifyProtoUnitFields.HandBonusVsAbstractCavalry, _gtNuggetMeleeDps[tier]);
+            TriggerEffect_ModifyProtounit(0, guardian, ModifyProtoUnitFields.RangedBonusVsBuilding, _gtNuggetRangedDps[tier]);
+            TriggerEffect_ModifyProtounit(0, guardian, ModifyProtoUnitFields.RangedBonusVsAbstractInfantry, _gtNuggetRangedDps[tier]);
+            TriggerEffect_ModifyProtounit(0, guardian, ModifyProtoUnitFields.RangedBonusVsAbstractArcher, _gtNuggetRangedDps[tier]);
+            TriggerEffect_ModifyProtounit(0, guardian, ModifyProtoUnitFields.RangedBonusVsAbstractCavalry, _gtNuggetRangedDps[tier]);
+        }
+    }
+
     public Dictionary<string, TerrainData> terrainList = new Dictionary<string, TerrainData>();
     public Dictionary<TerrainPickerRegionType, AnimalCollective> animalList = new Dictionary<TerrainPickerRegionType, AnimalCollective>();
 
@@ -180,4 +278,6 @@ public partial class RMScript : RandomMap
     private readonly float[] _gtNuggetHp = new float[]{150.0f, 180.0f, 225.0f, 450.0f, 700.0f};
     private readonly float[] _gtNuggetMeleeDps =  new float[]{0.18f, 0.18f, 0.27f, 0.55f, 0.70f};
     private readonly float[] _gtNuggetRangedDps = new float[]{0.15f, 0.15f, 0.27f, 0.55f, 0.70f};
+    // The nugget guardians, the ones ModifyGuardians names
+    private readonly string[] _gtNuggetGuardians = new string[]{"Nugget_Npc_RaiderChief", "Nugget_Npc_Hippikon", "Nugget_Npc_GuardWolf", "Nugget_Npc_BanditArcher", "Nugget_Npc_BadariSlinger"};
 }

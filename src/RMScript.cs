@@ -167,6 +167,17 @@ public partial class RMScript : RandomMap
   private Constraint mMinesAvoidPlayers;
   private Area mForest;
   private Area mBigCliff;
+  private Dictionary<string, List<Constraint>> mQuestTargetConstraints = new Dictionary<string, List<Constraint>>();
+  private Dictionary<string, bool> mQuestTargetPlaceAtCenter = new Dictionary<string, bool>();
+
+  /// <summary>
+  /// Places the external objects of the named area at the area's location instead of scattering
+  /// them in it.
+  /// </summary>
+  private void SetQuestTargetPlaceAtCenter(string areaName, bool placeAtCenter)
+  {
+    this.mQuestTargetPlaceAtCenter[areaName] = placeAtCenter;
+  }
 
   /// <summary>
   /// Registers and places each externally defined object or grouping in its named map area,

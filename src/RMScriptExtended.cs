@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using RandomMap;
 
 public partial class RMScript : RandomMap {
 
@@ -108,7 +107,7 @@ public partial class RMScript : RandomMap {
 	}
 
 	public void TriggerEffect_PlayerDestroyAllUnits(int playerID) {
-		AddTriggerEffect("Player Destroy All Buildings");
+		AddTriggerEffect("Player Destroy All Units");
 		SetTriggerEffectParamInt("Player", playerID);
 	}
 
@@ -293,6 +292,150 @@ public partial class RMScript : RandomMap {
 		AddTriggerEffect("Attach Effect");
 		SetTriggerEffectParamUnit("SrcObject", unitID);
 		SetTriggerEffectParam("Filename", filename);
+	}
+
+	public void TriggerEffect_DisableTrigger(int triggerID) {
+		AddTriggerEffect("Disable Trigger");
+		SetTriggerEffectParamInt("EventID", triggerID);
+	}
+
+	public void TriggerEffect_ArmyDestroy(int armyPlayerID, int armyID) {
+		AddTriggerEffect("Army Destroy");
+		SetTriggerEffectParamArmy("SrcArmy", armyPlayerID, armyID);
+	}
+
+	public void TriggerEffect_Destroy(int unitID) {
+		AddTriggerEffect("Destroy");
+		SetTriggerEffectParamUnit("SrcObject", unitID);
+	}
+
+	public void TriggerEffect_UnitGarrison(int unitID, int targetUnitID, int eventID) {
+		AddTriggerEffect("Unit Garrison");
+		SetTriggerEffectParamUnit("SrcObject", unitID);
+		SetTriggerEffectParamUnit("DstObject", targetUnitID);
+		SetTriggerEffectParamInt("EventID", eventID);
+	}
+
+	public void TriggerEffect_PlayerLOSChange(int playerID, string strBoolLOS, int otherPlayerID) {
+		AddTriggerEffect("Player LOS Change");
+		SetTriggerEffectParamInt("PlayerID", playerID);
+		SetTriggerEffectParam("LOS", strBoolLOS);
+		SetTriggerEffectParamInt("OtherPlayerID", otherPlayerID);
+	}
+
+	public void TriggerEffect_DamageUnitPercent(int unitID, float percent) {
+		AddTriggerEffect("Damage Unit Percent");
+		SetTriggerEffectParamUnit("SrcObject", unitID);
+		SetTriggerEffectParamFloat("Percent", percent);
+	}
+
+	public void TriggerEffect_FlashUnits(int unitID, float duration) {
+		AddTriggerEffect("Flash Units");
+		SetTriggerEffectParamUnit("SrcObject", unitID);
+		SetTriggerEffectParamFloat("Duration", duration);
+	}
+
+	public void TriggerEffect_PopupText(string strName, string strText, float xPos, float yPos) {
+		AddTriggerEffect("Popup Text");
+		SetTriggerEffectParam("Name", strName);
+		SetTriggerEffectParam("Text", strText);
+		SetTriggerEffectParamFloat("X", xPos);
+		SetTriggerEffectParamFloat("Y", yPos);
+	}
+
+	// -----------------------------
+	// Generic TriggerCondition Code
+	// -----------------------------
+
+	public void TriggerCondition_Timer(float seconds) {
+		// As with the effects, each SetTriggerConditionParam call follows its AddTriggerCondition.
+		AddTriggerCondition("Timer");
+		SetTriggerConditionParamFloat("Seconds", seconds);
+	}
+
+	public void TriggerCondition_QuestVarCheck(string strQuestVar, string strOp, int val) {
+		AddTriggerCondition("Quest Var Check");
+		SetTriggerConditionParam("QVName", strQuestVar);
+		SetTriggerConditionParam("Op", strOp);
+		SetTriggerConditionParamInt("Value", val);
+	}
+
+	public void TriggerCondition_PlayerUnitCount(int playerID, string strUnit, string strOp, int count) {
+		AddTriggerCondition("Player Unit Count");
+		SetTriggerConditionParamInt("PlayerID", playerID);
+		SetTriggerConditionParam("ProtoUnit", strUnit);
+		SetTriggerConditionParam("Op", strOp);
+		SetTriggerConditionParamInt("Count", count);
+	}
+
+	public void TriggerCondition_PlayerPopulation(int playerID, string strOp, int count) {
+		AddTriggerCondition("Player Population");
+		SetTriggerConditionParamInt("PlayerID", playerID);
+		SetTriggerConditionParam("Op", strOp);
+		SetTriggerConditionParamInt("Count", count);
+	}
+
+	public void TriggerCondition_PlayerResource(int playerID, string strResource, string strOp, int amount) {
+		AddTriggerCondition("Player Resource");
+		SetTriggerConditionParamInt("PlayerID", playerID);
+		SetTriggerConditionParam("ResName", strResource);
+		SetTriggerConditionParam("Op", strOp);
+		SetTriggerConditionParamInt("Amount", amount);
+	}
+
+	public void TriggerCondition_UnitsInArea(int unitID, int playerID, string strUnit, float dist, string strOp, int count) {
+		AddTriggerCondition("Units In Area");
+		SetTriggerConditionParamUnit("SrcObject", unitID);
+		SetTriggerConditionParamInt("PlayerID", playerID);
+		SetTriggerConditionParam("ProtoUnit", strUnit);
+		SetTriggerConditionParamFloat("Dist", dist);
+		SetTriggerConditionParam("Op", strOp);
+		SetTriggerConditionParamInt("Count", count);
+	}
+
+	public void TriggerCondition_ArmyDistanceToPoint(int armyPlayerID, int armyID, string strPos, string strOp, float dist) {
+		AddTriggerCondition("Army Distance To Point");
+		SetTriggerConditionParamArmy("SrcArmy", armyPlayerID, armyID);
+		SetTriggerConditionParam("DstPoint", strPos);
+		SetTriggerConditionParam("Op", strOp);
+		SetTriggerConditionParamFloat("Dist", dist);
+	}
+
+	public void TriggerCondition_IsDead(int unitID) {
+		AddTriggerCondition("Is Dead");
+		SetTriggerConditionParamUnit("SrcObject", unitID);
+	}
+
+	public void TriggerCondition_IsAlive(int unitID) {
+		AddTriggerCondition("Is Alive");
+		SetTriggerConditionParamUnit("SrcObject", unitID);
+	}
+
+	public void TriggerCondition_ArmyIsDead(int armyPlayerID, int armyID) {
+		AddTriggerCondition("Army Is Dead");
+		SetTriggerConditionParamArmy("SrcArmy", armyPlayerID, armyID);
+	}
+
+	public void TriggerCondition_PlayerLevel(int playerID, string strOp, int level) {
+		AddTriggerCondition("Player Level");
+		SetTriggerConditionParamInt("PlayerID", playerID);
+		SetTriggerConditionParam("Op", strOp);
+		SetTriggerConditionParamInt("Level", level);
+	}
+
+	public void TriggerCondition_PlayerIsBuilding(int playerID, string strUnit, string strOp, int count) {
+		AddTriggerCondition("Player Is Building");
+		SetTriggerConditionParamInt("PlayerID", playerID);
+		SetTriggerConditionParam("ProtoUnit", strUnit);
+		SetTriggerConditionParam("Op", strOp);
+		SetTriggerConditionParamInt("Count", count);
+	}
+
+	public void TriggerCondition_PercentDamaged(int unitID, string strOp, float percent) {
+		AddTriggerCondition("Percent Damaged");
+		SetTriggerConditionParamUnit("SrcObject", unitID);
+		SetTriggerConditionParam("Op", strOp);
+		SetTriggerConditionParamFloat("Percent", percent);
 	}
 
 	private void CommonMapSetup(bool bIsRepeat, bool bIsElite, bool bIsLegendary) {

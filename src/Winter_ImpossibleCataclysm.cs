@@ -31,6 +31,29 @@ public enum timeOfDay
 	eNumTimesOfDay = 5,
 };
 
+/// <summary>
+/// High is the priority the trigger calls also pass as the literal 4.
+/// </summary>
+public enum TriggerPriority
+{
+	High = 4,
+};
+
+public enum TriggerRunMode
+{
+	OnlyOnce,
+};
+
+/// <summary>
+/// Which id UtilsCT_spawnAndReliablyMove returns.
+/// </summary>
+public enum SpawnAndReliablyMoveReturn
+{
+	Army,
+	SpawnTrigger,
+	RepeatMoveTrigger,
+};
+
 // storage for external object defs, so groupings can contain objects from other files
 private struct ExternalObjectSet
 {

@@ -1,0 +1,97 @@
+using System;
+using System.Linq;
+using Xunit;
+
+// The map-building helpers: the terrain picker, the nugget tiers, hunting areas and external objects.
+public class MapBuildingTests
+{
+    [Fact]
+    public void NuggetGuardiansGrowOneTierEveryFiveLevels()
+    {
+        RMScript script = Map.NewScript("Greek");
+        RandomMap.Players.Add(new RandomMap.Player { Human = true, Civ = "Greek" });
+
+        Map.Call(script, "UtilsGT_Init");
+        Map.Call(script, "UtilsGT_Init");
+
+        Assert.Equal(new[] { "GT_NuggetTier1001", "GT_NuggetTier1002", "GT_NuggetTier1003", "GT_NuggetTier1004", "GT_NuggetTier1005" },
+            RandomMap.Triggers.Select(t => t.Name));
+        RandomMap.Trigger tier = RandomMap.Triggers[3];
+        Assert.False(tier.RunImmediately);
+        Assert.Equal(new[] { "Always", "Player Level 1 >= 35", "Player Level 3 >= 35" }, Map.Conditions(tier));
+        Assert.Equal("4", Map.Effects(tier, "Quest Var Set").Single().Param("Value"));
+        Assert.Contains("Nugget_Npc_Hippikon Hitpoints 450", Map.Modified(tier));
+        Assert.Contains("Nugget_Npc_Hippikon HandBonusVsBuilding 0.55", Map.Modified(tier));
+        Assert.Contains("Nugget_Npc_BanditArcher RangedBonusVsAbstractArcher 0.55", Map.Modified(tier));
+        Assert.Equal(new[] { "Always", "Player Level 1 >= 20", "Player Level 3 >= 20" }, Map.Conditions(RandomMap.Triggers[0]));
+        Assert.Contains("Nugget_Npc_RaiderChief RangedBonusVsBuilding 0.15", Map.Modified(RandomMap.Triggers[0]));
+    }
+
+    [Fact]
+    public void TerrainPickerGivesTheShipwreckItsRegionsNames()
+    {
+        RMScript known = Map.NewScript();
+        Map.Call(known, "createRandomMapClasses");
+        Map.Call(known, "GetTerrain", "GREEK INLAND");
+        Assert.Empty(RandomMap.InfoLines);
+
+        RMScript unknown = Map.NewScript();
+        Map.Call(unknown, "createRandomMapClasses");
+        Map.Call(unknown, "GetTerrain", "Atlantis");
+        Map.Call(unknown, "placeShipwreck");
+
+        Assert.Equal("GetTerrain: No terrain for region [Atlantis], taking the first one", RandomMap.InfoLines[0]);
+        Assert.Contains("Mix(Greek Inland Grass)", RandomMap.FindArea("shipwreckIsland0").Settings);
+        Assert.Contains("ForestType(Greek Inland Oak Forest)", RandomMap.FindArea("shipwreckIslandForest0").Settings);
+        RandomMap.Unit ship = RandomMap.Units.Single(u => u.Proto == "GR_Civ_UtilityBoat");
+        Assert.Equal(6, ship.Player);
+        Assert.Equal(2, RandomMap.Units.Count(u => u.Proto == "Gr_Civ_Villager"));
+        Assert.Equal(new[] { ship.Id.ToString(), "95" }, Map.Trigger("SetWreckedShip").Effects.Single().Params.Select(p => p.Value));
+        Assert.Equal(Map.Trigger("repeatShipMove").Id.ToString(), Map.Effects(Map.Trigger("removeShip"), "Disable Trigger").Single().Param("EventID"));
+    }
+
+    [Fact]
+    public void HuntingAreasPlaceTheirHerdAndDecorations()
+    {
+        Map.NewScript();
+        RMScript.DeerHuntingArea deer = new RMScript.DeerHuntingArea("Greek Inland", 4);
+
+        Assert.True(deer.Place());
+
+        Area area = RandomMap.FindArea(deer.MainArea.Name);
+        Assert.Contains("TerrainType(Greek\\forestfloor21_df)", area.Settings);
+        Assert.True(deer.Animals.CreateHerd);
+        Assert.Equal(4, RandomMap.Units.Count(u => u.Proto == "deer" && u.Player == 0));
+        Assert.All(RandomMap.Units.Where(u => u.Proto == "deer"), u => Assert.InRange(
+            Math.Sqrt(Math.Pow(u.XMeters - RandomMap.XFractionToMeters(area.XFraction), 2) + Math.Pow(u.ZMeters - RandomMap.ZFractionToMeters(area.ZFraction), 2)),
+            0, area.RadiusMeters() + 1.01));
+        Assert.InRange(RandomMap.Units.Count(u => u.Proto == "TreeGreekOak"), 1, 2);
+        Assert.InRange(RandomMap.Units.Count(u => u.Proto == "Env_GreekBush" || u.Proto == "Env_GreekRocks"), 1, 3);
+
+        // The generic area has no Indian branch and takes the Greek default.
+        RandomMap.Units.Clear();
+        RMScript.GenericHuntingArea elephants = new RMScript.GenericHuntingArea("Indian Marsh", "Elephant", 2);
+        Assert.True(elephants.Place());
+        Assert.Contains("TerrainType(Greek\\forestfloor11_df)", elephants.MainArea.Settings.Skip(1));
+        Assert.Equal(2, RandomMap.Units.Count(u => u.Proto == "Elephant"));
+        Assert.InRange(RandomMap.Units.Count(u => u.Proto == "TreeGreekPine"), 1, 2);
+    }
+
+    [Fact]
+    public void ExternalObjectsSkipBadEntriesAndHonourTheAreasCenterSetting()
+    {
+        RMScript script = Map.NewScript();
+        RandomMap.AddScenarioArea("Camp", 100f, 200f, 10f);
+        RandomMap.ExternalObjects.Add(new RandomMap.ExternalObject { Type = "proto", Name = "Lost", Data = "A", Area = "Nowhere", Team = 1, Count = 1 });
+        RandomMap.ExternalObjects.Add(new RandomMap.ExternalObject { Type = "proto", Name = "NoTeam", Data = "B", Area = "Camp", Team = -1, Count = 1 });
+        RandomMap.ExternalObjects.Add(new RandomMap.ExternalObject { Type = "proto", Name = "NoData", Data = "", Area = "Camp", Team = 1, Count = 1 });
+        RandomMap.ExternalObjects.Add(new RandomMap.ExternalObject { Type = "proto", Name = "None", Data = "C", Area = "Camp", Team = 1, Count = 0 });
+        RandomMap.ExternalObjects.Add(new RandomMap.ExternalObject { Type = "group", Name = "Tents", Data = "Winter_Tents", Area = "Camp", Team = 2, Count = 1 });
+        Map.Call(script, "SetQuestTargetPlaceAtCenter", "Camp", true);
+
+        Map.Call(script, "PlaceExternalObjects", new Class("questTargets"), 0f);
+
+        RandomMap.Unit tents = RandomMap.Units.Single();
+        Assert.Equal(("Winter_Tents", 2, 100f, 200f), (tents.Proto, tents.Player, tents.XMeters, tents.ZMeters));
+    }
+}
