@@ -2,6 +2,7 @@
 // the engine stand-in (stubs/RandomMap), starts the script as the engine does, by calling
 // RMScript.Main(), and prints the record of what the script asked for.
 using System;
+using System.IO;
 
 public static class Program
 {
@@ -12,7 +13,15 @@ public static class Program
             Console.Error.WriteLine("usage: dotnet run --project example -- SETUP_FILE");
             return 2;
         }
-        MapSetup.Load(args[0]);
+        try
+        {
+            MapSetup.Load(args[0]);
+        }
+        catch (Exception e) when (e is FormatException || e is IOException)
+        {
+            Console.Error.WriteLine(e.Message);
+            return 1;
+        }
         new RMScript().Main();
         Console.Write(RandomMap.Record());
         return 0;

@@ -64,10 +64,10 @@ public partial class RMScript : RandomMap
         return UtilsCT_ModifyUnitHealth(nPlayerID, new List<string>() { strUnitType }, nHP, nDelay);
     }
 
-    // Add nHP hitpoints to the given units, after nDelay seconds or at once
-    public int UtilsCT_ModifyUnitHealth(int nPlayerID, List<string> UnitList, float nHP, float nDelay)
+    // An active trigger that waits nDelay seconds, or runs at once without a delay, as UtilsCT_GrantResources makes
+    private int UtilsCT_CreateDelayedTrigger(string triggerName, float nDelay)
     {
-        int trigID = CreateTrigger("UtilsCT_UNITHEALTH_" + m_CurrentCTTriggerIndex);
+        int trigID = CreateTrigger(triggerName);
         SwitchToTrigger(trigID);
         SetTriggerActive(true);
         if (nDelay > 0)
@@ -78,6 +78,13 @@ public partial class RMScript : RandomMap
         {
             SetTriggerRunImmediately(true);
         }
+        return trigID;
+    }
+
+    // Add nHP hitpoints to the given units, after nDelay seconds or at once
+    public int UtilsCT_ModifyUnitHealth(int nPlayerID, List<string> UnitList, float nHP, float nDelay)
+    {
+        int trigID = UtilsCT_CreateDelayedTrigger("UtilsCT_UNITHEALTH_" + m_CurrentCTTriggerIndex, nDelay);
         foreach (string unit in UnitList)
         {
             TriggerEffect_ModifyProtounit(nPlayerID, unit, ModifyProtoUnitFields.Hitpoints, nHP);
@@ -922,17 +929,7 @@ public partial class RMScript : RandomMap
     //With bAtLeast, techs above the given levels are left as they are
     public int UtilsCH_UpgradeTech(int playerID, TechLevelSet techLevels, float nDelay, bool bAtLeast)
     {
-        int trigID = CreateTrigger("UtilsCH_UPGRADETECH_" + m_CurrentCHTriggerIndex);
-        SwitchToTrigger(trigID);
-        SetTriggerActive(true);
-        if (nDelay > 0)
-        {
-            TriggerCondition_Timer(nDelay);
-        }
-        else
-        {
-            SetTriggerRunImmediately(true);
-        }
+        int trigID = UtilsCT_CreateDelayedTrigger("UtilsCH_UPGRADETECH_" + m_CurrentCHTriggerIndex, nDelay);
         // In the order of MiscTechType
         int[] trackLevels = new int[] { techLevels.TOW_TechLevel, techLevels.WAL_TechLevel, techLevels.ECO_TechLevel, techLevels.ARM_TechLevel,
                                         techLevels.HAL_TechLevel, techLevels.INF_TechLevel, techLevels.ARC_TechLevel, techLevels.CAV_TechLevel,
