@@ -94,6 +94,7 @@ public class CivTests
     public void EnemySetupReadsTheEnemyTeamsAndFallsBackToTeamOne()
     {
         RMScript script = Map.NewScript("Egyptian", "Minoan");
+        RandomMap.Players.Add(new RandomMap.Player { Team = 0, Civ = "Greek" });
         RandomMap.Variables["EnemyTeamID"] = "x";
 
         Map.Call(script, "CommonMapSetup", true, false, true);
@@ -103,7 +104,9 @@ public class CivTests
         Assert.True(market.Loop);
         Assert.Equal(new[] { "Always", "Timer 20", "Player Resource 3 gold > 1500", "Player Resource 3 wood < 1000" }, Map.Conditions(market));
         Assert.Equal(new[] { "-1000", "800" }, market.Effects.Select(e => e.Param("Amount")));
+        // Players 2 and 3, and not the AI ally on the human's team.
         Assert.Equal(12, Named("UtilsEC_MARKET_").Count);
+        Assert.Empty(Named("UtilsEC_MARKET_P4"));
 
         // Legendary repeat: fortress and tower boosts, walls and towers to age 4, upgrades at least to each tier.
         Assert.Contains(RandomMap.Triggers, t => Map.Modified(t).Contains("Eg_Bldg_Tower Hitpoints 5000"));
