@@ -529,7 +529,7 @@ public partial class RMScript : RandomMap
          InfluenceSegment wpSegment = new InfluenceSegment(waypoints[segment].xFraction, waypoints[segment].zFraction, waypoints[segment + 1].xFraction, 
             waypoints[segment + 1].zFraction);
 
-         for (int i = 0; i < pointsPerWaypoint - 1; i++)
+         for (int i = 0; i < pointsPerWaypoint; i++)
          {
             float xA, zA, xB, zB;
             wpSegment.GetPoint(portionOfSegment * i, out xA, out zA);

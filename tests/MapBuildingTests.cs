@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
-// The map-building helpers: the terrain picker, the nugget tiers, hunting areas and external objects.
+// The map-building helpers: the terrain picker, the nugget tiers, paths, animal picks, hunting areas and external objects.
 public class MapBuildingTests
 {
     [Fact]
@@ -48,6 +50,54 @@ public class MapBuildingTests
         Assert.Equal(2, RandomMap.Units.Count(u => u.Proto == "Gr_Civ_Villager"));
         Assert.Equal(new[] { ship.Id.ToString(), "95" }, Map.Trigger("SetWreckedShip").Effects.Single().Params.Select(p => p.Value));
         Assert.Equal(Map.Trigger("repeatShipMove").Id.ToString(), Map.Effects(Map.Trigger("removeShip"), "Disable Trigger").Single().Param("EventID"));
+    }
+
+    [Fact]
+    public void PathsRunFromTheFirstWaypointToTheLastWithNoGap()
+    {
+        RMScript script = Map.NewScript();
+        Map.Call(script, "createRandomMapClasses");
+        List<RMScript.InfluencePoint> waypoints = new List<RMScript.InfluencePoint> { new RMScript.InfluencePoint(0.1f, 0.1f), new RMScript.InfluencePoint(0.5f, 0.5f), new RMScript.InfluencePoint(0.9f, 0.2f) };
+
+        Map.Call(script, "createPath", waypoints, 3, "road", "dirt", 0.01f, 0.02f, 0.5f, 2, 0f);
+
+        List<Area> pieces = RandomMap.Areas.Where(a => a.Settings.Contains("Class(path)")).ToList();
+        Assert.Equal(6, pieces.Count);
+        float x = 0.1f, z = 0.1f;
+        foreach (Area piece in pieces)
+        {
+            float[] ends = piece.Settings.Single(s => s.StartsWith("InfluenceSegment(")).TrimEnd(')').Split('(')[1].Split(',')
+                .Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+            RMScript.InfluenceSegment segment = new RMScript.InfluenceSegment(ends[0], ends[1], ends[2], ends[3]);
+            segment.GetPoint(0f, out float startX, out float startZ);
+            Assert.Equal(x, startX, 5);
+            Assert.Equal(z, startZ, 5);
+            segment.GetMidpoint(out float midX, out float midZ);
+            Assert.Equal((midX, midZ), (piece.XFraction, piece.ZFraction));
+            segment.GetPoint(1f, out x, out z);
+        }
+        Assert.Equal(0.9f, x, 5);
+        Assert.Equal(0.2f, z, 5);
+    }
+
+    [Fact]
+    public void RandomAnimalPicksSkipTheEntriesThatExcludeTheRegion()
+    {
+        Map.NewScript();
+        List<string> notHere = new List<string> { "Norse Tundra" };
+        List<RMScript.AnimalCollective.AnimalData> animals = new List<RMScript.AnimalCollective.AnimalData>
+        {
+            new RMScript.AnimalCollective.AnimalData { Protounit = "Bear", ExcludeList = notHere },
+            new RMScript.AnimalCollective.AnimalData { Protounit = "Wolf" },
+            new RMScript.AnimalCollective.AnimalData { Protounit = "Boar", ExcludeList = new List<string> { "Greek Inland" } },
+            new RMScript.AnimalCollective.AnimalData { Protounit = "Walrus", ExcludeList = notHere },
+        };
+
+        HashSet<string> picked = new HashSet<string>();
+        for (int i = 0; i < 200; i++)
+            picked.Add(new RMScript.AnimalCollective().GetRandomAnimalData(animals, "Norse Tundra").Protounit);
+
+        Assert.Equal(new[] { "Boar", "Wolf" }, picked.OrderBy(p => p));
     }
 
     [Fact]

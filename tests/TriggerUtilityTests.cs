@@ -2,12 +2,25 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-// The UtilsCT_ trigger utilities, each called as a map script calls it.
+// The trigger wrappers and the UtilsCT_ trigger utilities, each called as a map script calls it.
 public class TriggerUtilityTests
 {
     private static List<string> Granted(RandomMap.Trigger trigger)
     {
         return Map.Effects(trigger, "Grant Resources").Select(e => e.Param("ResName") + " " + e.Param("Amount")).ToList();
+    }
+
+    [Fact]
+    public void PlayerDestroyAllWrappersAddTheirOwnEffects()
+    {
+        RMScript script = Map.NewScript();
+        RandomMap.CreateTrigger("wipe");
+
+        script.TriggerEffect_PlayerDestroyAllUnits(2);
+        script.TriggerEffect_PlayerDestroyAllBuildings(3);
+
+        Assert.Equal(new[] { "Player Destroy All Units 2", "Player Destroy All Buildings 3" },
+            Map.Trigger("wipe").Effects.Select(e => e.Name + " " + e.Param("Player")));
     }
 
     [Fact]
