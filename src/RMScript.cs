@@ -304,7 +304,6 @@ public partial class RMScript : RandomMap
         if (!RandomMap.IsPlayerSpectator(player))
         {
           Area area = new Area("Player" + num);
-          ++num;
           area.SetAsPlayersArea(player);
           area.SetSize(size, size);
           area.AddToClass(playerAreaClass);
@@ -321,7 +320,8 @@ public partial class RMScript : RandomMap
           area.SetWarnFailure(false);
           area.SetQuest(true);
           area.Build();
-          this.SetQuestTargetPlaceAtCenter("Player" + player, true);
+          this.SetQuestTargetPlaceAtCenter("Player" + num, true);
+          ++num;
         }
       }
     }

@@ -452,11 +452,12 @@ public partial class RMScript : RandomMap {
 			if(!string.IsNullOrEmpty(enemyTeamList)) {
 				string[] teamList = enemyTeamList.Split(',');
 				if(teamList.Length > 0) {
-					foreach(string enemyTeam in teamList) {
-            		    // The list is 1-based and teams are 0-based, so "2,3" sets up teams 1 and
-            		    // 2. Convert.ToInt32 allows surrounding spaces, so "2, 3" also works, but
-            		    // an empty or non-numeric entry such as "2,,3" throws.
-            		    int team = Convert.ToInt32(enemyTeam) - 1;
+					// Convert.ToInt32 allows surrounding spaces, so "2, 3" also works, but an empty
+					// or non-numeric entry such as "2,,3" throws here, before any team is set up.
+					int[] enemyTeams = Array.ConvertAll(teamList, Convert.ToInt32);
+					foreach(int enemyTeam in enemyTeams) {
+            		    // The list is 1-based and teams are 0-based, so "2,3" sets up teams 1 and 2.
+            		    int team = enemyTeam - 1;
             		    SetupAiEnemy(bIsRepeat, bIsElite, bIsLegendary, team);
             		}
 				} else {

@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 using Xunit;
 
-// The map-building helpers: the terrain picker, the nugget tiers, paths, animal picks, hunting areas and external objects.
+// The map-building helpers: the terrain picker, the nugget tiers, paths, animal picks, hunting areas, player areas and external objects.
 public class MapBuildingTests
 {
     [Fact]
@@ -143,5 +143,21 @@ public class MapBuildingTests
 
         RandomMap.Unit tents = RandomMap.Units.Single();
         Assert.Equal(("Winter_Tents", 2, 100f, 200f), (tents.Proto, tents.Player, tents.XMeters, tents.ZMeters));
+    }
+
+    [Fact]
+    public void PlayerAreasPlaceAtTheirCenterUnderTheNamesTheyAreBuiltWith()
+    {
+        // The AI player 2 gets no area, so the human player 3 builds "Player2".
+        RMScript script = Map.NewScript("Egyptian");
+        RandomMap.Players.Add(new RandomMap.Player { Human = true, Civ = "Greek", XMeters = 500f, ZMeters = 100f });
+        RandomMap.ExternalObjects.Add(new RandomMap.ExternalObject { Type = "proto", Name = "Banner", Data = "Qst_Banner", Area = "Player2", Team = 1, Count = 1 });
+
+        Map.Call(script, "CreatePlayerAreas", new Class("playerAreas"), 400);
+        Map.Call(script, "PlaceExternalObjects", new Class("questTargets"), 0f);
+
+        Assert.Equal(new[] { "Player1", "Player2" }, RandomMap.Areas.Select(a => a.Name));
+        RandomMap.Unit banner = RandomMap.Units.Single();
+        Assert.Equal((500f, 100f), (banner.XMeters, banner.ZMeters));
     }
 }
