@@ -4,7 +4,7 @@ public partial class RMScript : RandomMap
 {
   private bool isMapSkirmish;
   private bool isTerrainPickerInitalized;
-  private RMScript.TerrainData selectedData;
+  private TerrainData selectedData;
   private string region;
   private string questMapSize;
   private int m_NextNuggetIndex;
@@ -184,97 +184,91 @@ public partial class RMScript : RandomMap
   /// skipping entries whose area is not found, whose team is negative or whose data string is
   /// empty. Names are returned so callers can look up what was created.
   /// </summary>
-  private RMScript.ExternalObjectSet PlaceExternalObjects(Class questTargetClass, float clusterDistance)
+  private ExternalObjectSet PlaceExternalObjects(Class questTargetClass, float clusterDistance)
   {
     // The struct starts as default, so both dictionaries are created here. The returned set then
     // never holds null lists, even when no entry is placed.
-    RMScript.ExternalObjectSet externalObjectSet = default(RMScript.ExternalObjectSet);
+    ExternalObjectSet externalObjectSet = default(ExternalObjectSet);
     externalObjectSet.ObjectList = new Dictionary<string, ObjectDef>();
     externalObjectSet.GroupingList = new Dictionary<string, Grouping>();
-    for (int index1 = 0; index1 < this.cNumberExternalObjects; ++index1)
+    for (int index = 0; index < this.cNumberExternalObjects; ++index)
     {
-      string areaName = RandomMap.ExternObjGetArea(index1);
+      string areaName = RandomMap.ExternObjGetArea(index);
       Area area = RandomMap.FindArea(areaName);
       if (area != null)
       {
-        int executingPlayerGroupID = RandomMap.ExternObjGetTeam(index1);
-        if (executingPlayerGroupID >= 0)
+        int team = RandomMap.ExternObjGetTeam(index);
+        if (team >= 0)
         {
-          int groupExecutionNumber = executingPlayerGroupID;
-          if (groupExecutionNumber >= 0)
+          string data = RandomMap.ExternObjGetData(index);
+          if (data != "")
           {
-            string data = RandomMap.ExternObjGetData(index1);
-            if (!(data == ""))
+            List<Constraint> constraintList = null;
+            // A missing area name leaves constraintList null. The null checks below then skip
+            // adding constraints.
+            this.mQuestTargetConstraints.TryGetValue(areaName, out constraintList);
+            bool placeAtCenter = RandomMap.ExternObjGetForceToCenter(index);
+            // A per-entry force-to-center flag wins. Otherwise the per-area setting decides, and
+            // an area with no setting stays false.
+            if (!placeAtCenter)
+              this.mQuestTargetPlaceAtCenter.TryGetValue(areaName, out placeAtCenter);
+            string type = RandomMap.ExternObjGetType(index);
+            string name = RandomMap.ExternObjGetName(index);
+            if (type == "proto")
             {
-              List<Constraint> constraintList = null;
-              // A missing area name leaves constraintList null. The null checks below then skip
-              // adding constraints.
-              this.mQuestTargetConstraints.TryGetValue(areaName, out constraintList);
-              bool result = RandomMap.ExternObjGetForceToCenter(index1);
-              // A per-entry force-to-center flag wins. Otherwise the per-area setting decides, and
-              // an area with no setting stays false.
-              if (!result)
-                this.mQuestTargetPlaceAtCenter.TryGetValue(areaName, out result);
-              string type = RandomMap.ExternObjGetType(index1);
-              string key = RandomMap.ExternObjGetName(index1);
-              if (type == "proto")
+              ObjectDef objectDef = new ObjectDef(name);
+              // Dictionary.Add throws on a duplicate key, so proto names must be unique among
+              // external entries. Group names are kept in a separate dictionary.
+              externalObjectSet.ObjectList.Add(name, objectDef);
+              int count = RandomMap.ExternObjGetCount(index);
+              // The definition is registered even with a count of zero or less; it is just never
+              // placed.
+              if (count > 0)
               {
-                ObjectDef objectDef = new ObjectDef(key);
-                // Dictionary.Add throws on a duplicate key, so proto names must be unique among
-                // external entries. Group names are kept in a separate dictionary.
-                externalObjectSet.ObjectList.Add(key, objectDef);
-                int num = RandomMap.ExternObjGetCount(index1);
-                // The definition is registered even with a count of zero or less; it is just never
-                // placed.
-                if (num > 0)
-                {
-                  if (RandomMap.ExternObjGetUseQuestTargetIndicator(index1))
-                    objectDef.SetQuestTargetIndicator("Effects\\GamePlay\\Highlight\\Highlight.xml");
-                  // Class, constraints and placement are applied only when AddItem reports
-                  // success. A failed item stays in ObjectList unplaced.
-                  if (objectDef.AddItem(data, 1, clusterDistance))
-                  {
-                    if (questTargetClass != null)
-                      objectDef.AddToClass(questTargetClass);
-                    if (constraintList != null)
-                    {
-                      foreach (Constraint constraint in constraintList)
-                        objectDef.AddConstraint(constraint);
-                    }
-                    // Forced entries are placed at the area's location; the rest are scattered
-                    // within the area.
-                    if (result)
-                      objectDef.PlaceAtAreaLoc(groupExecutionNumber, area, num);
-                    else
-                      objectDef.PlaceInArea(groupExecutionNumber, area, num);
-                  }
-                }
-              }
-              else if (type == "group")
-              {
-                Grouping grouping = new Grouping(key, data);
-                grouping.SetGroupingPlaceOffMapOK(true);
-                // Same uniqueness rule as protos: a repeated group name throws here.
-                externalObjectSet.GroupingList.Add(key, grouping);
-                int num = RandomMap.ExternObjGetCount(index1);
-                if (num > 0)
+                if (RandomMap.ExternObjGetUseQuestTargetIndicator(index))
+                  objectDef.SetQuestTargetIndicator("Effects\\GamePlay\\Highlight\\Highlight.xml");
+                // Class, constraints and placement are applied only when AddItem reports
+                // success. A failed item stays in ObjectList unplaced.
+                if (objectDef.AddItem(data, 1, clusterDistance))
                 {
                   if (questTargetClass != null)
-                    grouping.AddToClass(questTargetClass);
-                  GroupingRotationType rotationType = RandomMap.ExternObjGetGroupingRotationType(index1);
-                  grouping.SetRotationType(rotationType);
-                  bool rotateUnitOrientation = RandomMap.ExternObjGetGroupingRotateUnitOrientations(index1);
-                  grouping.SetRotateUnitOrientations(rotateUnitOrientation);
+                    objectDef.AddToClass(questTargetClass);
                   if (constraintList != null)
                   {
                     foreach (Constraint constraint in constraintList)
-                      grouping.AddConstraint(constraint);
+                      objectDef.AddConstraint(constraint);
                   }
-                  if (result)
-                    grouping.PlaceAtAreaLoc(groupExecutionNumber, area, num);
+                  // Forced entries are placed at the area's location; the rest are scattered
+                  // within the area.
+                  if (placeAtCenter)
+                    objectDef.PlaceAtAreaLoc(team, area, count);
                   else
-                    grouping.PlaceInArea(groupExecutionNumber, area, num);
+                    objectDef.PlaceInArea(team, area, count);
                 }
+              }
+            }
+            else if (type == "group")
+            {
+              Grouping grouping = new Grouping(name, data);
+              grouping.SetGroupingPlaceOffMapOK(true);
+              // Same uniqueness rule as protos: a repeated group name throws here.
+              externalObjectSet.GroupingList.Add(name, grouping);
+              int count = RandomMap.ExternObjGetCount(index);
+              if (count > 0)
+              {
+                if (questTargetClass != null)
+                  grouping.AddToClass(questTargetClass);
+                grouping.SetRotationType(RandomMap.ExternObjGetGroupingRotationType(index));
+                grouping.SetRotateUnitOrientations(RandomMap.ExternObjGetGroupingRotateUnitOrientations(index));
+                if (constraintList != null)
+                {
+                  foreach (Constraint constraint in constraintList)
+                    grouping.AddConstraint(constraint);
+                }
+                if (placeAtCenter)
+                  grouping.PlaceAtAreaLoc(team, area, count);
+                else
+                  grouping.PlaceInArea(team, area, count);
               }
             }
           }
@@ -292,7 +286,7 @@ public partial class RMScript : RandomMap
   {
     // Areas are named from a running count of players that actually get one. With skipped players,
     // the names stay consecutive and need not match the player index.
-    int num = 1;
+    int areaNumber = 1;
     // The tile count becomes a map fraction once. Minimum and maximum are both that value, so
     // every player area has the same target size.
     float size = RandomMap.AreaTilesToFraction(tiles);
@@ -303,7 +297,7 @@ public partial class RMScript : RandomMap
       {
         if (!RandomMap.IsPlayerSpectator(player))
         {
-          Area area = new Area("Player" + num);
+          Area area = new Area("Player" + areaNumber);
           area.SetAsPlayersArea(player);
           area.SetSize(size, size);
           area.AddToClass(playerAreaClass);
@@ -320,8 +314,8 @@ public partial class RMScript : RandomMap
           area.SetWarnFailure(false);
           area.SetQuest(true);
           area.Build();
-          this.SetQuestTargetPlaceAtCenter("Player" + num, true);
-          ++num;
+          this.SetQuestTargetPlaceAtCenter("Player" + areaNumber, true);
+          ++areaNumber;
         }
       }
     }

@@ -10,7 +10,7 @@ public partial class RMScript : RandomMap
         TriggerEffect_PlayerLOSChange(5, "False", 6);
 
         // Put in a small island I can place the 'shipwrecked' ship on
-        createIslands (null, "shipwreckIsland", 1, 0.01f, 0.01f, 6.0f, baseMix, 0.5f, 5, 3, ElevationType.ELEVATION_NONE, 0.05f, 3, 0.05f, 0.05f, 0.05f, XMetersToFraction(20), ZMetersToFraction(585), null, null, RMScript.buildTerrainSettings.eBuildAllAreas);
+        createIslands (null, "shipwreckIsland", 1, 0.01f, 0.01f, 6.0f, baseMix, 0.5f, 5, 3, ElevationType.ELEVATION_NONE, 0.05f, 3, 0.05f, 0.05f, 0.05f, XMetersToFraction(20), ZMetersToFraction(585), null, null, buildTerrainSettings.eBuildAllAreas);
         createForest(null, "shipwreckIslandForest", 1, 0.005f, 0.005f, forestType, 1f, 1f, 0f, 1, 1, 0f, 0f, 0.5f, 5, XMetersToFraction(10), ZMetersToFraction(600), false, 0.0f, true);
 
         // And now place the ship, and some 'survivors'
@@ -96,7 +96,7 @@ public partial class RMScript : RandomMap
         southWestPatrolShips.SetMaxDistance(20.0f);
         southWestPatrolShips.PlaceAtLoc(patrolOwnerID, XMetersToFraction(83), ZMetersToFraction(50), 1);
 
-        List<Vector<float>> patrolPath = new System.Collections.Generic.List<Vector<float>>();
+        List<Vector<float>> patrolPath = new List<Vector<float>>();
         patrolPath.Add(new Vector<float>(83, 50));
         patrolPath.Add(new Vector<float>(79, 243));
         patrolPath.Add(new Vector<float>(44, 373));

@@ -981,19 +981,19 @@ public partial class RMScript : RandomMap
     private string Core_GetCivPrefix(string strCompareCiv)
     {
         //Dynamically derive the civ prefix
-        int var1stPos = Array.LastIndexOf<string>(m_CivNameArray, strCompareCiv);
+        int civIndex = Array.LastIndexOf<string>(m_CivNameArray, strCompareCiv);
         // An unknown civ falls back to index 0 instead of failing. The name and prefix arrays are
         // read by the same index, so their orders must match.
-        if (var1stPos < 0)
+        if (civIndex < 0)
         {
             Info("UtilsCH Core_GetCivPrefix: Invalid CivArrayIndex... Forcing to Value 0");
-            var1stPos = 0;
+            civIndex = 0;
         }
 
 
-        string strGetPrefix = RMScript.m_CivPrefixArray[var1stPos];
+        string strPrefix = m_CivPrefixArray[civIndex];
 
-        Info("UtilsCH Core_GetCivPrefix: strCompareCiv [" + strCompareCiv + "][" + var1stPos + "][" + strGetPrefix + "]");
-        return strGetPrefix;
+        Info("UtilsCH Core_GetCivPrefix: strCompareCiv [" + strCompareCiv + "][" + civIndex + "][" + strPrefix + "]");
+        return strPrefix;
     }
 }
