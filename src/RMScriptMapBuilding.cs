@@ -16,59 +16,59 @@ public partial class RMScript : RandomMap
       float shortAvoidCliffDist, float stoneVsStoneDist, int settingMapSize)
    {
       // Always	avoid
-      mAvoidAll = new TypeDistanceConstraint("avoid all", "all", 2.0f);
-      mAvoidWater = new TerrainDistanceConstraint("avoid water", "Land", false, 10.0f);
-      mBigForestAvoidWater = new TerrainDistanceConstraint("big forest avoid water", "Land", false, 25.0f);
+      mAvoidAll = new TypeDistanceConstraint("avoid all", "all", cAvoidAllDist);
+      mAvoidWater = new TerrainDistanceConstraint("avoid water", "Land", false, cAvoidWaterDist);
+      mBigForestAvoidWater = new TerrainDistanceConstraint("big forest avoid water", "Land", false, cBigForestAvoidWaterDist);
       mCliffAvoidWater = new TerrainDistanceConstraint("cliff avoid water", "Land", false, cliffAvoidWaterDist);      // Bump this one up to be grounded
-      mOuterForestAvoidWater = new TerrainDistanceConstraint("outer forest avoid water", "Land", false, 70.0f);
+      mOuterForestAvoidWater = new TerrainDistanceConstraint("outer forest avoid water", "Land", false, cOuterForestAvoidWaterDist);
       mForestAvoidWater = new TerrainDistanceConstraint("forest avoid water", "Land", false, forestAvoidWaterDist);
-      mAvoidLand = new TerrainDistanceConstraint("land constraint", "Land", true, 3.0f);
-      mAvoidCliff = new ClassDistanceConstraint("avoid cliff", mClassCliff, 30.0f);     // Bumping this up to be outside cliff areas.
-      mForestAvoidCliff = new ClassDistanceConstraint("forest avoid cliff", mClassCliff, 25.0f);
+      mAvoidLand = new TerrainDistanceConstraint("land constraint", "Land", true, cAvoidLandDist);
+      mAvoidCliff = new ClassDistanceConstraint("avoid cliff", mClassCliff, cAvoidCliffDist);     // Bumping this up to be outside cliff areas.
+      mForestAvoidCliff = new ClassDistanceConstraint("forest avoid cliff", mClassCliff, cForestAvoidCliffDist);
       mShortAvoidCliff = new ClassDistanceConstraint("short avoid cliff", mClassCliff, shortAvoidCliffDist);    // Generally bumping this up to help with getting gold on other side of cliffs
 
       // Original Groupings
       mForestPlayerGroupingConstraint = new ClassDistanceConstraint("forest player grouping constraint", mClassPlayer, forestPlayerGroupingConstraintDist);
-      mOasisForestPlayerGroupingConstraint = new ClassDistanceConstraint("Oasis forest player grouping constraint", mClassPlayer, 30.0f); 
+      mOasisForestPlayerGroupingConstraint = new ClassDistanceConstraint("Oasis forest player grouping constraint", mClassPlayer, cOasisForestPlayerGroupingDist); 
       
       mPlayerConstraint = new ClassDistanceConstraint("keep away from the player", mClassPlayer, playerConstraintDist);
       mFarPlayerConstraint = new ClassDistanceConstraint("keep away from the player long", mClassPlayer, farPlayerConstraintDist);
       mQuestTargetConstraint = new ClassDistanceConstraint("quest target constraint", mQuestTargetClass, questTargetConstraintDist);
-      mQuestTargetConstraintFar = new ClassDistanceConstraint("quest target constraint far", mQuestTargetClass, 30.0f);
-      mCliffPlayerGroupingConstraint = new ClassDistanceConstraint("cliff player grouping constraint", mClassPlayer, 50.0f);
+      mQuestTargetConstraintFar = new ClassDistanceConstraint("quest target constraint far", mQuestTargetClass, cQuestTargetFarDist);
+      mCliffPlayerGroupingConstraint = new ClassDistanceConstraint("cliff player grouping constraint", mClassPlayer, cCliffPlayerGroupingDist);
       mDeerPlayerGroupingConstraint = new ClassDistanceConstraint("deer player grouping constraint", mClassPlayer, deerPlayerGroupingConstraint);
-      mMediumPlayerConstraint = new ClassDistanceConstraint("keep away from the player medium", mClassPlayer, 25.0f);
+      mMediumPlayerConstraint = new ClassDistanceConstraint("keep away from the player medium", mClassPlayer, cMediumPlayerDist);
 
       // For minimizing the time waiting to remove the grouping distance for mine spawns
       mMinePlayerGroupingConstraint = new ClassDistanceConstraint("Mine player grouping constraint", mClassPlayer, cMinePlayerDist);
-      mForestVsResources = new TypeDistanceConstraint("forest", "resource", 4.0f);
-      mBerryVsBerry = new TypeDistanceConstraint("berry vs berry", "BerryBush", 40.0f);
+      mForestVsResources = new TypeDistanceConstraint("forest", "resource", cForestVsResourcesDist);
+      mBerryVsBerry = new TypeDistanceConstraint("berry vs berry", "BerryBush", cBerryVsBerryDist);
       mBerryVsForest = new ClassDistanceConstraint("berry vs forest", mClassForest, berryVsForestDist);
       mCliffVscliff = new ClassDistanceConstraint("cliff vs cliff", mClassCliff, cCliffVsCliffDist);
-      mCliffVsForest = new ClassDistanceConstraint("cliff vs forest", mClassForest, 50.0f);
+      mCliffVsForest = new ClassDistanceConstraint("cliff vs forest", mClassForest, cCliffVsForestDist);
       mForestVsForest = new ClassDistanceConstraint("forest vs forest", mClassForest, forestVsForestDist);
-      mOuterForestVsForest = new ClassDistanceConstraint("outer forest vs forest", mClassForest, 50.0f);
+      mOuterForestVsForest = new ClassDistanceConstraint("outer forest vs forest", mClassForest, cOuterForestVsForestDist);
       mBigForestVsBigForest = new ClassDistanceConstraint("bigForest vs bigForest", mClassForest, bigForestVsBigForestDist);
       mGoldVsGold = new TypeDistanceConstraint("gold vs gold", "MineGold", goldVsGoldDist);
       mStoneVsStone = new TypeDistanceConstraint("stone vs stone", "MineStone", stoneVsStoneDist);
       mAvoidHills = new ClassDistanceConstraint("hill v hill", mClassHill, avoidHillDist);
       mDeerVsDeer = new TypeDistanceConstraint("deer vs deer", huntableType, deerVsDeerDist);
-      mDeerVsGold = new TypeDistanceConstraint("deer vs gold", "gold", 5.0f);
-      mDeerVsGold.SetBufferDistance(10.0f);        // Giving a little while to navigate to it before it's instantiated.
-      mDeerVsStone = new TypeDistanceConstraint("deer vs stone", "stone", 5.0f);
-      mDeerVsStone.SetBufferDistance(10.0f);        // Giving a little while to navigate to it before it's instantiated.
-      mDeerVsTree = new TypeDistanceConstraint("deer vs tree", "tree", 6.0f);
-      mDeerVsTree.SetBufferDistance(10.0f);        // Giving a little while to navigate to it before it's instantiated.
-      mLakeVsLake = new ClassDistanceConstraint("lake vs lake", mClassLake, 40.0f);
+      mDeerVsGold = new TypeDistanceConstraint("deer vs gold", "gold", cDeerVsGoldDist);
+      mDeerVsGold.SetBufferDistance(cDeerVsGoldBufferDist);        // Giving a little while to navigate to it before it's instantiated.
+      mDeerVsStone = new TypeDistanceConstraint("deer vs stone", "stone", cDeerVsStoneDist);
+      mDeerVsStone.SetBufferDistance(cDeerVsStoneBufferDist);        // Giving a little while to navigate to it before it's instantiated.
+      mDeerVsTree = new TypeDistanceConstraint("deer vs tree", "tree", cDeerVsTreeDist);
+      mDeerVsTree.SetBufferDistance(cDeerVsTreeBufferDist);        // Giving a little while to navigate to it before it's instantiated.
+      mLakeVsLake = new ClassDistanceConstraint("lake vs lake", mClassLake, cLakeVsLakeDist);
       mPredatorVsPredator = new TypeDistanceConstraint("predator vs predator", predatorType, predatorVsPredatorDist);
       mPredatorVsForest = new ClassDistanceConstraint("predator vs forest", mClassForest, predatorVsForestDist);
       mDangerousVsDangerous = new ClassDistanceConstraint("dangerous vs dangerous", mClassDangerousAndHerdable, dangerousVsDangerousDist);
       mDangerousVsForest = new ClassDistanceConstraint("dangerous vs forest", mClassForest, dangerousVsForestDist);
       mFishVsFish = new TypeDistanceConstraint("fish vs fish", "Resource_Fish", fishVsFishDist);
-      mFishNearShore = new TerrainMaxDistanceConstraint("fish Near Shore", "Land", true, 6.0f);
+      mFishNearShore = new TerrainMaxDistanceConstraint("fish Near Shore", "Land", true, cFishNearShoreDist);
       mFishAvoidEdgeOfMap = new BoxConstraint("FishAvoidEdgeOfMap", 0.05f, 0.05f, 0.95f, 0.95f);
       mAvoidForest = new ClassDistanceConstraint("avoid forest", mClassForest, avoidForestDist);
-      mMinesAvoidPlayers = new ClassDistanceConstraint("Mines Avoid Players", mClassPlayer, 30.0f + 5.0f * settingMapSize);
+      mMinesAvoidPlayers = new ClassDistanceConstraint("Mines Avoid Players", mClassPlayer, cMinesAvoidPlayers + cMinesAvoidPlayersMapFactor * settingMapSize);
    }
 
    //==============================================================================
