@@ -663,8 +663,8 @@ public partial class RMScript : RandomMap {
             		CreateTrigger("p" + playerID + "setWallsAndTowersToAge4", true, true);
 					// Walls and towers get the same four ages, one tech per type per age.
 					for(int age = 1; age <= 4; age++) {
-	            		TriggerEffect_SetTechStatus(playerID, UtilsCH_GetMiscTechByTypeAndAge(playerID, MiscTechType.TechWAL, age), 2);
-	    				TriggerEffect_SetTechStatus(playerID, UtilsCH_GetMiscTechByTypeAndAge(playerID, MiscTechType.TechTOW, age), 2);
+	            		TriggerEffect_SetTechStatus(playerID, UtilsCH_GetMiscTechByTypeAndAge(playerID, MiscTechType.TechWAL, age), m_TechStatusActive);
+	    				TriggerEffect_SetTechStatus(playerID, UtilsCH_GetMiscTechByTypeAndAge(playerID, MiscTechType.TechTOW, age), m_TechStatusActive);
 	        		}
 				}
 
@@ -700,22 +700,22 @@ public partial class RMScript : RandomMap {
 	private void SetWallsAndTowersToAgeS(int playerId) {
 		// The player ID in the name keeps one trigger per player.
 		CreateTrigger("p" + playerId + "setWallsAndTowersToAgeS", true, true);
-		TriggerEffect_SetTechStatus(playerId, (int)StandardWallTechsAndBuildings.Projects.TechWALAge1, 2);
-		TriggerEffect_SetTechStatus(playerId, (int)StandardWallTechsAndBuildings.Projects.TechWALAge2, 2);
-		TriggerEffect_SetTechStatus(playerId, (int)StandardWallTechsAndBuildings.Projects.TechTOWAge1, 2);
+		TriggerEffect_SetTechStatus(playerId, (int)StandardWallTechsAndBuildings.Projects.TechWALAge1, m_TechStatusActive);
+		TriggerEffect_SetTechStatus(playerId, (int)StandardWallTechsAndBuildings.Projects.TechWALAge2, m_TechStatusActive);
+		TriggerEffect_SetTechStatus(playerId, (int)StandardWallTechsAndBuildings.Projects.TechTOWAge1, m_TechStatusActive);
 
 		// Minoan civs swap the age 3 to 5 wall techs for their own. Both branches set the same
 		// tower tech.
 		if(UtilsCH_IsCivMatching(playerId, (int)CivID.Minoan)) {
-			TriggerEffect_SetTechStatus(playerId, (int)MinoanWallTechsAndBuildings.Projects.TechWALAge3Minoan, 2);
-			TriggerEffect_SetTechStatus(playerId, (int)MinoanWallTechsAndBuildings.Projects.TechWALAge4Minoan, 2);
-			TriggerEffect_SetTechStatus(playerId, (int)MinoanWallTechsAndBuildings.Projects.TechWALAge5Minoan, 2);
-			TriggerEffect_SetTechStatus(playerId, (int)TowerTechsAndBuildings.Projects.TechTOWAge4Crete, 2);
+			TriggerEffect_SetTechStatus(playerId, (int)MinoanWallTechsAndBuildings.Projects.TechWALAge3Minoan, m_TechStatusActive);
+			TriggerEffect_SetTechStatus(playerId, (int)MinoanWallTechsAndBuildings.Projects.TechWALAge4Minoan, m_TechStatusActive);
+			TriggerEffect_SetTechStatus(playerId, (int)MinoanWallTechsAndBuildings.Projects.TechWALAge5Minoan, m_TechStatusActive);
+			TriggerEffect_SetTechStatus(playerId, (int)TowerTechsAndBuildings.Projects.TechTOWAge4Crete, m_TechStatusActive);
 		} else {
-			TriggerEffect_SetTechStatus(playerId, (int)StandardWallTechsAndBuildings.Projects.TechWALAge3, 2);
-			TriggerEffect_SetTechStatus(playerId, (int)StandardWallTechsAndBuildings.Projects.TechWALAge4, 2);
-			TriggerEffect_SetTechStatus(playerId, (int)StandardWallTechsAndBuildings.Projects.TechWALAge5, 2);
-			TriggerEffect_SetTechStatus(playerId, (int)TowerTechsAndBuildings.Projects.TechTOWAge4Crete, 2);
+			TriggerEffect_SetTechStatus(playerId, (int)StandardWallTechsAndBuildings.Projects.TechWALAge3, m_TechStatusActive);
+			TriggerEffect_SetTechStatus(playerId, (int)StandardWallTechsAndBuildings.Projects.TechWALAge4, m_TechStatusActive);
+			TriggerEffect_SetTechStatus(playerId, (int)StandardWallTechsAndBuildings.Projects.TechWALAge5, m_TechStatusActive);
+			TriggerEffect_SetTechStatus(playerId, (int)TowerTechsAndBuildings.Projects.TechTOWAge4Crete, m_TechStatusActive);
 		}
 	}
 	
@@ -746,7 +746,7 @@ public partial class RMScript : RandomMap {
 			    break;
 			}
 			
-			TriggerEffect_SetTechStatus(playerId, UtilsCH_GetAgeTechID(playerId, idx), 2);           // SetTechStatus to Completed     
+			TriggerEffect_SetTechStatus(playerId, UtilsCH_GetAgeTechID(playerId, idx), m_TechStatusActive);           // SetTechStatus to Completed     
 		}                  
 	}
 

@@ -657,7 +657,7 @@ public partial class RMScript : RandomMap
       else
          RandomMap.Info("Failed to place the fortress Quest Marker.");
 
-      int trigFortressDestroyed = CreateTrigger("FortressDestroyed", true /*isActive*/, false /*repeat*/, false /*nestable*/, 4, false, false);
+      int trigFortressDestroyed = CreateTrigger("FortressDestroyed", true /*isActive*/, false /*repeat*/, false /*nestable*/, (int)TriggerPriority.High, false, false);
 
       TriggerCondition_IsDead(fortressID);
 

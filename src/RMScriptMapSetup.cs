@@ -62,7 +62,7 @@ public partial class RMScript : RandomMap
         TriggerCondition_Timer(10.0f);
         TriggerEffect_ArmyMove(6, wreckedShipArmyID, GetTriggerLocationString(40f, 0f), "False", -1);
 
-        int removeShipTriggerID = CreateTrigger("removeShip", false, false, true, 4, false, false);
+        int removeShipTriggerID = CreateTrigger("removeShip", false, false, true, (int)TriggerPriority.High, false, false);
         TriggerCondition_ArmyDistanceToPoint(6, wreckedShipArmyID, GetTriggerLocationString(40f, 0f), "<=", 4);
         TriggerEffect_ArmyDestroy(6, wreckedShipArmyID);
         TriggerEffect_DisableTrigger(repeatShipMoveTriggerID);

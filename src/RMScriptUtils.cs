@@ -186,7 +186,7 @@ public partial class RMScript : RandomMap
             if (dTechList.ContainsKey(tech))
             {
                 int techID = dTechList[tech];
-                TriggerEffect_SetTechStatus(playerID, techID, 2);
+                TriggerEffect_SetTechStatus(playerID, techID, m_TechStatusActive);
             }
         }
         return trigID;
@@ -422,7 +422,7 @@ public partial class RMScript : RandomMap
         TriggerEffect_ArmyDeploy(playerID, armyID, unitType, deployLocationString, 1, "false");
 
         SwitchToTrigger(activateEventID);
-        SetTriggerPriority(4);
+        SetTriggerPriority((int)TriggerPriority.High);
         // The hero entering a 9-unit radius of the building switches deployment on and arms the
         // deactivate trigger. Leaving that radius disables deploy and re-arms this one, so the
         // pair alternates.
@@ -438,7 +438,7 @@ public partial class RMScript : RandomMap
 
         //Flashing Trigger
         int flashTriggerID = CreateTrigger(name + "_Flash");
-        SetTriggerPriority(4);
+        SetTriggerPriority((int)TriggerPriority.High);
         SetTriggerLoop(true);
         TriggerCondition_Timer(1.0f);
         TriggerCondition_UnitsInArea(buildingID, playerID, heroUnitType, 9.0f, "==", 1);
@@ -587,8 +587,8 @@ public partial class RMScript : RandomMap
         // otherwise.
         for (int age = 1; age <= 4; age++)
         {
-            TriggerEffect_SetTechStatus(playerID, UtilsCH_GetMiscTechByTypeAndAge(playerID, MiscTechType.TechWAL, age), 2);
-            TriggerEffect_SetTechStatus(playerID, UtilsCH_GetMiscTechByTypeAndAge(playerID, MiscTechType.TechTOW, age), 2);
+            TriggerEffect_SetTechStatus(playerID, UtilsCH_GetMiscTechByTypeAndAge(playerID, MiscTechType.TechWAL, age), m_TechStatusActive);
+            TriggerEffect_SetTechStatus(playerID, UtilsCH_GetMiscTechByTypeAndAge(playerID, MiscTechType.TechTOW, age), m_TechStatusActive);
         }
 
         //Fortress gets similar boost

@@ -32,7 +32,7 @@ public enum timeOfDay
 };
 
 /// <summary>
-/// High is the priority the trigger calls also pass as the literal 4.
+/// The priorities that the trigger calls pass, as ints.
 /// </summary>
 public enum TriggerPriority
 {
