@@ -494,11 +494,11 @@ public partial class RMScript : RandomMap {
 		} else {
 			UtilsCT_ModifyUnitHealth(0, "Nugget_Npc_Hippikon", 2500.0f);
     		UtilsCT_ModifyUnitMeleeDPS(0, "Nugget_Npc_Hippikon", 2.0f, 2.0f, 2.0f, 1.0f);
-			UtilsCT_ModifyUnitHealth(0, "Nugget_Npc_GuardWolf", cHighWoodCount);
+			UtilsCT_ModifyUnitHealth(0, "Nugget_Npc_GuardWolf", 800.0f);
     		UtilsCT_ModifyUnitMeleeDPS(0, "Nugget_Npc_GuardWolf", 2.0f, 2.0f, 2.0f, 1.0f);
-			UtilsCT_ModifyUnitHealth(0, "Nugget_Npc_BanditArcher", cHighWoodCount);
+			UtilsCT_ModifyUnitHealth(0, "Nugget_Npc_BanditArcher", 800.0f);
     		UtilsCT_ModifyUnitMeleeDPS(0, "Nugget_Npc_BanditArcher", 2.0f, 2.0f, 2.0f, 1.0f);
-			UtilsCT_ModifyUnitHealth(0, "Nugget_Npc_BadariSlinger", cHighWoodCount);
+			UtilsCT_ModifyUnitHealth(0, "Nugget_Npc_BadariSlinger", 800.0f);
     		UtilsCT_ModifyUnitMeleeDPS(0, "Nugget_Npc_BadariSlinger", 2.0f, 2.0f, 2.0f, 1.0f);
 		}
 	}
