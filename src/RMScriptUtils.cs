@@ -242,9 +242,8 @@ public partial class RMScript : RandomMap
     //Good for buffing units according to pop cap
     public void UtilsCT_SetDPSPopCheckToggle(float nDPS, List<string> UnitList, int nModPlayerID, int nChechPlayerID, int nCheckCount, bool bIsMelee)
     {
-        float nDPSgiven = nDPS;
         float nDPSremoved = -1.0f * nDPS;
-        int trigIDgiven = UtilsCT_ModifyUnitDPS(nModPlayerID, UnitList, nDPSgiven, nDPSgiven, nDPSgiven, nDPSgiven, bIsMelee);
+        int trigIDgiven = UtilsCT_ModifyUnitDPS(nModPlayerID, UnitList, nDPS, nDPS, nDPS, nDPS, bIsMelee);
         int trigIDremoved = UtilsCT_ModifyUnitDPS(nModPlayerID, UnitList, nDPSremoved, nDPSremoved, nDPSremoved, nDPSremoved, bIsMelee);
         SwitchToTrigger(trigIDgiven);
         SetTriggerActive(true);
@@ -265,9 +264,8 @@ public partial class RMScript : RandomMap
     // Make a toggle based off of A pop count ModPlayer given nHP extra health for units, supply in a negative nHP to toggle adversely!!
     public void UtilsCT_SetUnitHealthPopCheckToggle(float nHP, List<string> UnitList, int nModPlayerID, int nChechPlayerID, int nCheckCount)
     {
-        float nHPgiven = nHP;
         float nHPremoved = -1.0f * nHP;
-        int trigIDgiven = UtilsCT_ModifyUnitHealth(nModPlayerID, UnitList, nHPgiven, 0f);
+        int trigIDgiven = UtilsCT_ModifyUnitHealth(nModPlayerID, UnitList, nHP, 0f);
         int trigIDremoved = UtilsCT_ModifyUnitHealth(nModPlayerID, UnitList, nHPremoved, 0f);
         SwitchToTrigger(trigIDgiven);
         SetTriggerActive(true); 
@@ -317,47 +315,44 @@ public partial class RMScript : RandomMap
             string strAfternoon = "Afternoon";
             string strEvening = "Evening";
             float nIntensity = 19.0f;
-            float holdStart = nHoldStart;
-            float holdDay = nHoldDay;
-            float holdNight = nHoldNight;
 
             //Various time of day lighting Sets. if you create a new time of day type in the inc file, be sure to add it here
             SwitchToTrigger(triggerIDmorning);
             SetTriggerActive(false);
-            // Morning, noon and afternoon each last holdDay. Only the evening-to-morning step
-            // waits holdNight.
-            TriggerCondition_Timer(holdDay);
+            // Morning, noon and afternoon each last nHoldDay. Only the evening-to-morning step
+            // waits nHoldNight.
+            TriggerCondition_Timer(nHoldDay);
             TriggerEffect_SetLighting(strNoon, nIntensity);
             TriggerEffect_FireEvent(triggerIDnoon);
 
             SwitchToTrigger(triggerIDnoon);
             SetTriggerActive(false);
-            TriggerCondition_Timer(holdDay);
+            TriggerCondition_Timer(nHoldDay);
             TriggerEffect_SetLighting(strAfternoon, nIntensity);
             TriggerEffect_FireEvent(triggerIDafternoon);
 
             SwitchToTrigger(triggerIDafternoon);
             SetTriggerActive(false);
-            TriggerCondition_Timer(holdDay);
+            TriggerCondition_Timer(nHoldDay);
             TriggerEffect_SetLighting(strEvening, nIntensity);
             TriggerEffect_FireEvent(triggerIDevening);
 
             SwitchToTrigger(triggerIDevening);
             SetTriggerActive(false);
-            TriggerCondition_Timer(holdNight);
+            TriggerCondition_Timer(nHoldNight);
             TriggerEffect_SetLighting(strMorning, nIntensity);
             TriggerEffect_FireEvent(triggerIDmorning);
 
             string strStartLight = "INVALID";
             SwitchToTrigger(triggerIDstarLight);
             SetTriggerActive(true);
-            // With holdStart of 0 or less, no timer condition is added to the start trigger.
-            if (holdStart > 0)
+            // With nHoldStart of 0 or less, no timer condition is added to the start trigger.
+            if (nHoldStart > 0)
             {
-                TriggerCondition_Timer(holdStart);
+                TriggerCondition_Timer(nHoldStart);
             }
             // The start trigger shows the lighting that follows the chosen start and fires that
-            // phase's trigger. For case 1, Morning is shown at once. After holdStart (120 by
+            // phase's trigger. For case 1, Morning is shown at once. After nHoldStart (120 by
             // default), Noon is set, then Afternoon after 230, Evening after another 230, and
             // Morning again after 350.
             switch (nStartingTOD)
