@@ -723,8 +723,8 @@ public partial class RMScript : RandomMap {
 		// This runs before the age check, so an age below 1 still gets its TechLevelSet upgrade
 		// but no trigger.
 		if (upgradeTech) {
-			TechLevelSet TL1 = new TechLevelSet(age);
-    		UtilsCH_UpgradeTech(playerId, TL1, 0.0f);                     // Sets to age X
+			TechLevelSet techLevels = new TechLevelSet(age);
+    		UtilsCH_UpgradeTech(playerId, techLevels, 0.0f);                     // Sets to age X
 		}
 		
 		if (age < 1) {

@@ -67,10 +67,10 @@ private struct ExternalObjectSet
 	/// Stores the given dictionaries themselves, not copies. Later changes to them show through
 	/// here.
 	/// </summary>
-	public ExternalObjectSet(Dictionary<string, ObjectDef> ObjectDefIDList, Dictionary<string, Grouping> GroupingIDList)
+	public ExternalObjectSet(Dictionary<string, ObjectDef> objectList, Dictionary<string, Grouping> groupingList)
 	{
-		ObjectList = ObjectDefIDList;
-		GroupingList = GroupingIDList;
+		ObjectList = objectList;
+		GroupingList = groupingList;
 	}
 }
 
